@@ -265,6 +265,7 @@ public class HUD : MonoBehaviour {
         transform.GetChild(1).GetChild((int)currentMeue).gameObject.SetActive(true);
     }
     public void LevelComplete() {
+        isLevelCompleted = true;
         ConsoliGSSUtills.showAd(2);
         // Half-speed slow motion plays until showLevelEndDelay restores normal time.
         Time.timeScale = 0.5f;
@@ -288,6 +289,7 @@ public class HUD : MonoBehaviour {
     }
 
     public void LevelFailed() {
+        isLevelFailed = true;
         ConsoliGSSUtills.showAd(2);
         Time.timeScale = 0.5f;
         transform.GetChild(0).gameObject.SetActive(false);

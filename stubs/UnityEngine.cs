@@ -151,8 +151,7 @@ namespace UnityEngine
             set => angles = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z));
         }
         public Quaternion rotation { get => new Quaternion { eulerAngles = angles }; set => eulerAngles = value.eulerAngles; }
-        public Transform parent { get => parentTransform; set => SetParent(value, true); }
-        public int childCount => children.Count;
+        public Transform parent => parentTransform;
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -271,11 +271,11 @@ public class HUD : MonoBehaviour {
         Time.timeScale = 0.5f;
 
         // Episodes have 15 levels (0 to 14); finishing the last one disables Next instead of
-        // unlocking past the end.
+        // unlocking past the end. Replaying an earlier level keeps the higher unlock stored.
         if ((GameConstants.currentLevel + 1) >= 15) {
             nextLevelBtn.interactable = false;
         }
-        else {
+        else if ((GameConstants.currentLevel + 1) > PlayerPrefs.GetInt("unlockedLevel_ep" + GameConstants.currentexpisode)) {
             GameConstants.unlockedLevel = GameConstants.currentLevel + 1;
             // Unlock progress is stored per episode under its own key.
             PlayerPrefs.SetInt("unlockedLevel_ep" + GameConstants.currentexpisode, GameConstants.unlockedLevel);

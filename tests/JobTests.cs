@@ -290,6 +290,9 @@ public class JobTests : SceneTest
 		Assert.Contains("OpenURL market://details?id=com.example.escapegame", output.ToString());
 		Hud.HideRateUs();
 		Assert.False(Active("RateUs"));
+		GameConstants.currentLevel = 0;
+		Hud.LevelComplete();
+		Assert.Equal(3, PlayerPrefs.GetInt("unlockedLevel_ep0"));
 	}
 
 	[Fact]

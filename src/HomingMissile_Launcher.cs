@@ -41,6 +41,7 @@ public class HomingMissile_Launcher : MonoBehaviour
 
     void onCompletePart1()
     {
+        fireRocket();
         transform.LookAt(closestTarget.transform);
         // This path is fixed to the target's position at the moment of the turn and does not
         // follow the target after that.
@@ -50,6 +51,8 @@ public class HomingMissile_Launcher : MonoBehaviour
     void fireRocket()
     {
         // stage 1
+        // Enemies destroyed since Start drop out of the cached list.
+        enemiesInScene = System.Array.FindAll(enemiesInScene, enemy => enemy != null);
         if (enemiesInScene.Length > 0 && enemiesInScene[0] != null)
         {
             closestTarget = findClosestTarget();
@@ -91,8 +94,9 @@ public class HomingMissile_Launcher : MonoBehaviour
         {
             col.transform.GetComponent<HealthManager>().applyDamage(300);
         }
-        // Turns off the marker on the last chosen target, whatever the rocket actually hit.
-        if (enemyFound)
+        // Turns off the marker on the last chosen target, if it still stands, whatever the rocket
+        // actually hit.
+        if (enemyFound && temp != null)
         {
             temp.transform.GetChild(0).gameObject.SetActive(false);
         }

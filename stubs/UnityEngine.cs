@@ -35,6 +35,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         public GameObject gameObject;
@@ -65,7 +70,9 @@ namespace UnityEngine
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        public Transform transform;
+        Transform own;
+        // As in Unity, a destroyed object's transform can't be read.
+        public Transform transform { get => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : own; set => own = value; }
         public GameObject gameObject => this;
         internal List<Component> components = new List<Component>();
         bool active = true;

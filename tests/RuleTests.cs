@@ -107,6 +107,37 @@ public class RuleTests : SceneTest
 	}
 
 	[Fact]
+	public void MissileTurnsToAnotherEnemyWhenTheFirstDiesInFlight ()
+	{
+		Wait(0.1f);
+		Find("Rocket").SetActive(true);
+		Wait(0.1f);
+		Get<HealthManager>("Enemy1").applyDamage(300);
+		Wait(1.6f);
+		Assert.True(Active("Marker2"));
+		AssertAt(Find("Enemy2").transform.position, Find("Rocket").transform.position);
+	}
+
+	[Fact]
+	public void MissileOutlivesTheEnemiesThatDieInFlight ()
+	{
+		Wait(0.1f);
+		Find("Rocket").SetActive(true);
+		Wait(0.1f);
+		Get<HealthManager>("Enemy2").applyDamage(500);
+		// Enemy1, the target, is destroyed in the last frame before the rocket turns.
+		Wait(0.38f);
+		Get<HealthManager>("Enemy1").applyDamage(300);
+		Wait(1.2f);
+		AssertAt(Find("RocketTarget").transform.position, Find("Rocket").transform.position);
+		Call(Get<HomingMissile_Launcher>("Rocket"), "OnCollisionEnter", new Collision { gameObject = Find("Car") });
+		Wait(0.02f);
+		Assert.Null(Find("Rocket"));
+		Assert.True(Active("Explosion(Clone)"));
+		Assert.DoesNotContain("MissingReferenceException", output.ToString());
+	}
+
+	[Fact]
 	public void MissileDamageLeavesAStrongerEnemyStanding ()
 	{
 		Wait(0.1f);

@@ -10,7 +10,7 @@ public class HomingMissile_Launcher : MonoBehaviour
     public GameObject explosion;
     public GameObject noTarget;
     public GameObject[] enemiesInScene;
-    GameObject temp;
+    GameObject closestEnemy;
     public float velocity;
 
 
@@ -50,7 +50,6 @@ public class HomingMissile_Launcher : MonoBehaviour
 
     void fireRocket()
     {
-        // stage 1
         // Enemies destroyed since Start drop out of the cached list.
         enemiesInScene = System.Array.FindAll(enemiesInScene, enemy => enemy != null);
         if (enemiesInScene.Length > 0 && enemiesInScene[0] != null)
@@ -75,7 +74,7 @@ public class HomingMissile_Launcher : MonoBehaviour
             float curDistance = diff.sqrMagnitude;
             if (curDistance < distance)
             {
-                temp = enemiesInScene[i];
+                closestEnemy = enemiesInScene[i];
                 distance = curDistance;
             }
         }
@@ -84,8 +83,8 @@ public class HomingMissile_Launcher : MonoBehaviour
         {
             enemiesInScene[i].transform.GetChild(0).gameObject.SetActive(false);
         }
-        temp.transform.GetChild(0).gameObject.SetActive(true);
-        return temp;
+        closestEnemy.transform.GetChild(0).gameObject.SetActive(true);
+        return closestEnemy;
     }
 
     void OnCollisionEnter(Collision col)
@@ -96,9 +95,9 @@ public class HomingMissile_Launcher : MonoBehaviour
         }
         // Turns off the marker on the last chosen target, if it still stands, whatever the rocket
         // actually hit.
-        if (enemyFound && temp != null)
+        if (enemyFound && closestEnemy != null)
         {
-            temp.transform.GetChild(0).gameObject.SetActive(false);
+            closestEnemy.transform.GetChild(0).gameObject.SetActive(false);
         }
         
         Instantiate(explosiveDamage, transform.position, transform.rotation);

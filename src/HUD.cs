@@ -208,11 +208,11 @@ public class HUD : MonoBehaviour {
     public void showEnemyProfileStatus(int pCurrentHealth, int pTotalHealth, int pHittingPower,int pPictureID) {
         enemyProfileVisiblityCounter = 0.0f;
         enemyProfile.transform.GetChild(0).GetComponent<Image>().sprite = enemyProfileProfilePics[pPictureID];
-        enemyProfile.transform.GetChild(1).GetComponent<Slider>().maxValue = (float)pTotalHealth;
-        enemyProfile.transform.GetChild(1).GetComponent<Slider>().value = (float)pCurrentHealth;
+        enemyProfile.transform.GetChild(1).GetComponent<Slider>().maxValue = pTotalHealth;
+        enemyProfile.transform.GetChild(1).GetComponent<Slider>().value = pCurrentHealth;
         // Hitting power is shown against a fixed scale of 50, so values above 50 fill the bar.
         enemyProfile.transform.GetChild(2).GetComponent<Slider>().maxValue = 50;
-        enemyProfile.transform.GetChild(2).GetComponent<Slider>().value = (float)pHittingPower;
+        enemyProfile.transform.GetChild(2).GetComponent<Slider>().value = pHittingPower;
         enemyProfile.SetActive(true);
     }
     public void RestartLevel() //OnClick

@@ -101,17 +101,17 @@ public class HUD : MonoBehaviour {
         // The menu children under child 1 are indexed by GP_Menus order: 0 completed, 1 failed, 3
         // objective, 4 rate us. The flags stop a repeat call while the end panel is still delayed
         // and not yet active.
-        if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild(1).gameObject.activeSelf && !isLevelFailed)  //levelFail
+        if (GameConstants.currentGameState == GameConstants.GameState.LevelFailed && !transform.GetChild(1).GetChild((int)GP_Menus.LevelFaided).gameObject.activeSelf && !isLevelFailed)  //levelFail
         {
             isLevelFailed = true;
             LevelFailed();
         }
-        else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild(0).gameObject.activeSelf && !isLevelCompleted) //levelComplete Show
+        else if (GameConstants.currentGameState == GameConstants.GameState.LevelCompleted && !transform.GetChild(1).GetChild((int)GP_Menus.LevelCompleted).gameObject.activeSelf && !isLevelCompleted) //levelComplete Show
         {
             isLevelCompleted = true;
             LevelComplete();
         }
-        else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild(3).gameObject.activeSelf)// levelObjective Show
+        else if (GameConstants.currentGameState == GameConstants.GameState.LevelObjective && !transform.GetChild(1).GetChild((int)GP_Menus.LevelObjective).gameObject.activeSelf)// levelObjective Show
         {
             LevelObjective();
         }
@@ -314,11 +314,11 @@ public class HUD : MonoBehaviour {
         ResumeLevel();
     }
     void ShowRateUs() {
-        transform.GetChild(1).GetChild(4).gameObject.SetActive(true);
+        transform.GetChild(1).GetChild((int)GP_Menus.RateUs).gameObject.SetActive(true);
     }
     public void HideRateUs() {
         mSoundManager.PlaySound(0);
-        transform.GetChild(1).GetChild(4).gameObject.SetActive(false);
+        transform.GetChild(1).GetChild((int)GP_Menus.RateUs).gameObject.SetActive(false);
     }
 
     public void RateUs() {
